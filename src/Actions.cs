@@ -76,7 +76,7 @@ public static class Actions
         }
     }
 
-    private static IEnumerator FadeTo(Text text, float aValue, float duration)
+    public static IEnumerator FadeTo(this Text text, float aValue, float duration)
     {
         var alpha = text.color.a;
 
@@ -106,7 +106,7 @@ public static class Actions
         monoBehaviour.StartCoroutine(ZoomTo(g, scale, duration));
     }
 
-    public static IEnumerator ZoomTo(GameObject gameObject, Vector3 scale, float duration)
+    public static IEnumerator ZoomTo(this GameObject gameObject, Vector3 scale, float duration)
     {
         var startScale = gameObject.transform.localScale;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using TheNextFlow.UnityPlugins;
+using com.ralvetro.services.Quest;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using com.ralvetro.services.Analytics;
 using com.ralvetro.services.Quest;
 using UnityEngine.UI;
 using System.Linq.Expressions;
-using Notification;
 
 /// <summary>
 /// One shop entry. gameObject.name doubles as the store item id for price, ownership and Give.

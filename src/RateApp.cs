@@ -1,5 +1,4 @@
 using UnityEngine;
-using Notification;
 
 public class RateApp : MonoBehaviour
 {

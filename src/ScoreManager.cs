@@ -120,8 +120,8 @@ public class ScoreManager : MonoBehaviour
 
     IEnumerator PingPongAnimation(GameObject go, float offset = 0.2f, float delay = 0.1f)
     {
-        yield return StartCoroutine(Action2.ZoomTo(go, new Vector3(1f + offset, 1f + offset, 1f), delay));
-                StartCoroutine(Action2.ZoomTo(go, new Vector3(1f, 1f, 1f), delay));
+        yield return StartCoroutine(Actions.ZoomTo(go, new Vector3(1f + offset, 1f + offset, 1f), delay));
+                StartCoroutine(Actions.ZoomTo(go, new Vector3(1f, 1f, 1f), delay));
     }
         
     void DisablePercentage()
@@ -232,7 +232,7 @@ public class ScoreManager : MonoBehaviour
 	public void HideScore()
     {
 		StartCoroutine(
-			Action2.ZoomTo(
+			Actions.ZoomTo(
 				UIGamePlayScore.gameObject, 
 				PV.VECTOR_0,
 				0.2f

@@ -1,5 +1,4 @@
 using System;
-using com.ralvetro.global.Player;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
