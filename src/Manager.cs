@@ -73,7 +73,6 @@ public class Manager : MonoBehaviour
 			wasInGameplay = true;
 		}
 		homeMenu.SetActive(false);
-		if (FBUI.Instance) FBUI.Instance.fbButton.SetActive(false);
 		CircleManager.Instance.circle1.gameObject.SetActive(true);
 		CircleManager.Instance.timer.gameObject.SetActive(true);
 		ScoreManager.Instance.EnableInGameMenu();

@@ -2,10 +2,7 @@ using UnityEngine;
 
 public class SwitchScene : MonoBehaviour
 {
-    /// <summary>
-    /// This value differs in case from "GamePlay", which PurchaseAnim checks for.
-    /// </summary>
-    private string sceneName = "Gameplay";
+    private string sceneName = "GamePlay";
     void Start()
     {
         Navigation.Instance.LoadLevel(sceneName);

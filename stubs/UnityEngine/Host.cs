@@ -56,7 +56,7 @@ namespace UnityEngine
     {
         internal class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
-        internal static readonly List<GameObject> objects = new List<GameObject>();
+        public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
