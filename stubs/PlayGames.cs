@@ -20,22 +20,23 @@ namespace UnityEngine
     {
         class LocalUser : ILocalUser
         {
-            public bool authenticated { get; set; }
+            public bool authenticated => signedIn;
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = !signInFails;
+                signedIn = !signInFails;
                 Host.Print("Play Games sign-in: " + (authenticated ? "signed in" : "failed"));
-                callback(authenticated);
+                callback(signedIn);
             }
         }
 
         static readonly LocalUser user = new LocalUser();
         public static bool signInFails;
+        static bool signedIn;
         public static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
         public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
         public static ILocalUser localUser => user;
-        internal static void SignOut() => user.authenticated = false;
+        internal static void SignOut() => signedIn = false;
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
