@@ -36,16 +36,11 @@ public class CelebrationParticleSystem : MonoBehaviour
 		}
         if (isDisable)
         {
-            // Only the last array element decides the result, since each pass overwrites
-            // lastParticle.
+            // Switches itself off once every particle system has finished.
             bool lastParticle = true;
             for (int i = 0; i < particleSystems.Length; i++)
             {
-                if (particleSystems[i].gameObject.activeSelf == false)
-                {
-                    lastParticle = true;
-                }
-                else
+                if (particleSystems[i].gameObject.activeSelf)
                 {
                     lastParticle = false;
                 }

@@ -161,8 +161,8 @@ public class ShadowCircle : MonoBehaviour
         }
 
 
-        // collideCount is never increased in this class, so this swap happens only if something
-        // else sets the count.
+        // After more than 20 hits the circles swap, so a target pressed against a wall gets free.
+        collideCount++;
         if (collideCount > 20)
         {
             collideCount = 0;

@@ -69,6 +69,7 @@ public class SocialService : MonoBehaviour
         // call.
         PlayGamesPlatform.Activate();
         CheckLogin();
+        InitFacebook();
     }
 
     private void Init()
