@@ -16,7 +16,9 @@ public abstract class GameTest
         .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
         .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
 
-    protected GameTest()
+    protected GameTest() => Fresh();
+
+    protected static void Fresh()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.txt"));
         Host.Reset();
