@@ -8,6 +8,7 @@ public class RoundTests : GameTest
     public static void StartHome(int level = 1, int stars = 0)
     {
         PlayerPrefs.SetInt("FirstTimeTutorial", 1);
+        PlayerPrefs.SetInt("NEW_UPDATE" + Application.version, 1);
         PlayerPrefs.SetInt("CurrentLevelNumber", level);
         if (stars > 0) IStore.Give("vc", stars);
         Start();
