@@ -146,7 +146,7 @@ namespace UnityEngine
             RunStarts();
             SendAll("Update");
             RunRoutines(false);
-            foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
+            foreach (var i in invokes.Where(i => i.at <= Time.time + 1e-4f).ToList())
             {
                 invokes.Remove(i);
                 if (i.owner) Send(i.owner, i.method);
@@ -294,7 +294,7 @@ namespace UnityEngine
             {
                 if (c.done || !c.owner || !c.owner.gameObject.activeInHierarchy) { c.done = true; routines.Remove(c); continue; }
                 if (c.endOfFrame != endOfFrame) continue;
-                if (!endOfFrame && (c.frame > Time.frameCount || Time.time < c.until || (c.nested != null && !c.nested.done))) continue;
+                if (!endOfFrame && (c.frame > Time.frameCount || Time.time + 1e-4f < c.until || (c.nested != null && !c.nested.done))) continue;
                 Step(c);
                 if (c.done) routines.Remove(c);
             }
@@ -408,7 +408,7 @@ namespace UnityEngine
             if (from is GameObject) return;
             for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         f.SetValue(to, Map(f.GetValue(from), map));
         }
 
