@@ -67,7 +67,7 @@ public class ShopTests : GameTest
         OpenShop(50);
         Click("UnlockRandom");
         Assert.Equal(25, IStore.GetBalance("vc"));
-        Assert.Equal(2, IStore.CHARACTER_PRICES.Count(p => IStore.IsPurchased("char" + IStore.CHARACTER_PRICES.ToList().IndexOf(p))));
+        Assert.Equal(2, Enumerable.Range(0, 6).Count(i => IStore.IsPurchased("char" + i)));
         Assert.True(Find("UnlockSuccess").activeSelf);
         Assert.Null(Find("UnlockRandom"));
     }
