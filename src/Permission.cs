@@ -19,10 +19,17 @@ public class Permission : MonoBehaviour
 
     private void Start()
     {
-        // Handlers are added in Start and never removed.
+        // Handlers are added in Start and removed in OnDestroy, so a reloaded scene answers once.
         NativeActivity.OnPermissionGranted += OnPermissionGranted;
         NativeActivity.OnPermissionDeniedOnce += OnPermissionDeniedOnce;
         NativeActivity.OnPermissionDeniedForever += OnPermissionDeniedForever;
+    }
+
+    private void OnDestroy()
+    {
+        NativeActivity.OnPermissionGranted -= OnPermissionGranted;
+        NativeActivity.OnPermissionDeniedOnce -= OnPermissionDeniedOnce;
+        NativeActivity.OnPermissionDeniedForever -= OnPermissionDeniedForever;
     }
 
     public void OpenPermissionPopup()

@@ -93,6 +93,11 @@ public class ServiceTests : GameTest
             Program.Run("answer", new[] { dialog });
             Program.Run("answer", new[] { answer });
             Click("Menu");
+            Click("Shop");
+            Wait(2);
+            Click("Back");
+            Wait(2);
+            Click("Menu");
             Click("ShareScreenshot");
             Wait(0.1f);
             Assert.Equal(1, Host.log.Count(l => l == "Share sheet: Two circles | Download this amazing game | image 1080x1920"));
