@@ -23,6 +23,8 @@ public abstract class GameTest
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.txt"));
         Host.Reset();
         foreach (var (field, value) in statics) field.SetValue(null, value);
+        Social.achievements.Clear();
+        Social.scores.Clear();
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
         Scenes.Register();
