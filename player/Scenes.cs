@@ -242,11 +242,11 @@ public static class Scenes
         var level = Go("LevelManager", null).AddComponent<LevelManager>();
         level.level = levels;
         level.levelPopup = Off(Ui("LevelPopup", canvas));
-        var banner = Off(Ui("LevelComplete", level.levelPopup.transform));
-        level.celebration = Off(Ui("Celebration", banner.transform)).AddComponent<CelebrationParticleSystem>();
+        Off(Ui("LevelComplete", level.levelPopup.transform));
+        Off(Ui("TimeUpGraphic", Ui("TimeUp", level.levelPopup.transform).transform));
+        level.celebration = Off(Ui("Celebration", level.levelPopup.transform)).AddComponent<CelebrationParticleSystem>();
         level.celebration.particleSystems = Enumerable.Range(0, 3)
             .Select(i => Off(Go("Confetti" + i, level.celebration.transform, 0, 0, typeof(ParticleSystem))).GetComponent<ParticleSystem>()).ToArray();
-        Off(Ui("TimeUpGraphic", Ui("TimeUp", level.levelPopup.transform).transform));
         level.starUI = Ui("StarGoal", canvas);
         Ui("StarIcon", level.starUI.transform, typeof(Image));
 
