@@ -134,4 +134,28 @@ public class RoundTests : GameTest
         Assert.Equal("GamePlay", Scene);
         Assert.True(Find("Play").activeInHierarchy);
     }
+
+    [Fact]
+    public void TargetsTurnFromLevelTwoBounceOffWallsAndSwapAfter20Hits()
+    {
+        StartHome(2);
+        Play();
+        var target = Targets.Single();
+        var (outer, inner) = (target.circle1, target.circle2);
+        var angle = outer.localEulerAngles.z;
+        Wait(2);
+        Assert.NotEqual(angle, outer.localEulerAngles.z);
+        LevelManager.LevelNumber = 1;
+        (outer, inner) = (target.circle1, target.circle2);
+        var wall = Find("wall-t").transform;
+        for (var hit = 0; hit < 21 && target.circle1 == outer; hit++)
+        {
+            wall.position = outer.position;
+            Wait(0.12f);
+            wall.position = new Vector3(0, 50);
+            Host.Frame();
+        }
+        Assert.Equal(inner, target.circle1);
+        Assert.Equal(inner, outer.parent);
+    }
 }
