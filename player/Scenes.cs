@@ -164,7 +164,8 @@ public static class Scenes
         foreach (var w in new[] { ("wall-l", -5.2f, 0f, 0.4f, 19.2f), ("wall-r", 5.2f, 0f, 0.4f, 19.2f), ("wall-t", 0f, 7.5f, 10.8f, 0.4f), ("wall-b", 0f, -8f, 10.8f, 0.4f) })
         {
             var wall = Sprite(w.Item1, levels.obstacle, w.Item2, w.Item3, "Border");
-            Collider<BoxCollider2D>(wall, true).size = new Vector2(w.Item4, w.Item5);
+            wall.transform.localScale = new Vector3(w.Item4, w.Item5, 1);
+            Collider<BoxCollider2D>(wall, true);
         }
         levels.newObs = Ui("WallImages", canvas);
         Ui("WallImage", levels.newObs.transform, typeof(Image));
