@@ -269,15 +269,15 @@ public static class Scenes
         var list = Go("ListButton", null).AddComponent<ListButton>();
         Btn("Menu", homeUi, list.ValueChange);
         list.list = Off(Ui("List", homeUi));
-        var lt2 = list.list.transform;
-        Btn("Leaderboard", lt2, SocialService.ShowLeaderBoard);
-        Btn("Achievements", lt2, SocialService.ShowAchievement);
-        Btn("SignOut", lt2, SocialService.LogOut);
-        Btn("ShareScreenshot", lt2, social.GetComponent<Permission>().OpenPermissionPopup);
-        Btn("Sound", lt2, () => sound.ToggleSound(true));
-        Btn("Music", lt2, () => sound.ToggleMusic(true));
-        Btn("Shop", lt2, () => navigation.LoadLevel(Navigation.LEVEL.PURCHASE));
-        Btn("Wheel", lt2, () => navigation.LoadLevel("IncentiveWheel"));
+        var menuList = list.list.transform;
+        Btn("Leaderboard", menuList, SocialService.ShowLeaderBoard);
+        Btn("Achievements", menuList, SocialService.ShowAchievement);
+        Btn("SignOut", menuList, SocialService.LogOut);
+        Btn("ShareScreenshot", menuList, social.GetComponent<Permission>().OpenPermissionPopup);
+        Btn("Sound", menuList, () => sound.ToggleSound(true));
+        Btn("Music", menuList, () => sound.ToggleMusic(true));
+        Btn("Shop", menuList, () => navigation.LoadLevel(Navigation.LEVEL.PURCHASE));
+        Btn("Wheel", menuList, () => navigation.LoadLevel("IncentiveWheel"));
 
         var fb = Go("FBUI", null).AddComponent<FBUI>();
         fb.fbButton = Btn("Facebook", homeUi, () => fb.ToggleFBBar(fb.fbButton.transform));
