@@ -134,10 +134,8 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public Coroutine StartCoroutine(System.Collections.IEnumerator routine) => Host.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, at = Time.time + time });
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
     }
 
     public class Transform : Component

@@ -31,7 +31,7 @@ namespace UnityEngine
     {
         public const float step = 0.02f;
         public static float timeScale = 1;
-        public static float time, unscaledTime, realtimeSinceStartup;
+        public static float time;
         public static int frameCount;
         public static float deltaTime => step * timeScale;
         public static float unscaledDeltaTime => step;
@@ -80,7 +80,7 @@ namespace UnityEngine
         {
             foreach (var go in objects.ToList()) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear(); toDestroy.Clear(); scenes.Clear(); log.Clear();
-            Time.timeScale = 1; Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0;
+            Time.timeScale = 1; Time.time = 0; Time.frameCount = 0;
             Input.held = pressPending = releasePending = escapePending = quit = false;
             pressedUI = null; pendingScene = -1;
         }
@@ -111,15 +111,13 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += Time.step;
-            Time.realtimeSinceStartup = Time.unscaledTime;
             var released = releasePending;
             if (pressPending)
             {
                 pressPending = false;
                 Input.downFrame = Time.frameCount;
                 Input.held = true;
-                if (pressedUI) foreach (var h in pressedUI.GetComponentsInChildren<EventSystems.IPointerDownHandler>().Take(1)) h.OnPointerDown(new EventSystems.PointerEventData());
+                pressedUI?.GetComponent<EventSystems.IPointerDownHandler>()?.OnPointerDown(new EventSystems.PointerEventData());
             }
             else if (releasePending)
             {
@@ -128,11 +126,11 @@ namespace UnityEngine
                 Input.held = false;
                 if (pressedUI && pressedUI.activeInHierarchy)
                 {
-                    foreach (var h in pressedUI.GetComponentsInChildren<EventSystems.IPointerUpHandler>().Take(1)) h.OnPointerUp(new EventSystems.PointerEventData());
+                    pressedUI.GetComponent<EventSystems.IPointerUpHandler>()?.OnPointerUp(new EventSystems.PointerEventData());
                     var toggle = pressedUI.GetComponent<UI.Toggle>();
                     if (toggle) toggle.isOn = !toggle.isOn;
                     var button = pressedUI.GetComponent<UI.Button>();
-                    if (button && button.interactable) button.onClick.Invoke();
+                    if (button) button.onClick.Invoke();
                 }
             }
             if (escapePending) { escapePending = false; Input.escapeFrame = Time.frameCount; }
@@ -435,7 +433,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Host.Print(message?.ToString());
         public static void LogError(object message) => Host.Print("Error: " + message);
     }
 
@@ -487,7 +484,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetString(string key, string value) => Set(key, value);
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll()
         {
@@ -505,7 +501,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex;
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {

@@ -37,7 +37,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public enum TextureFormat { RGB24, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     /// <summary>ReadPixels reads blank pixels: there is no renderer.</summary>
     public class Texture2D : Object

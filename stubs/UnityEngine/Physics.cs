@@ -80,13 +80,13 @@ namespace UnityEngine
         /// touch, sent to each collider's object and to its rigidbody's object.</summary>
         internal static void Step()
         {
-            foreach (var body in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            var active = Host.objects.Where(g => g.activeInHierarchy).ToList();
+            foreach (var body in active.SelectMany(g => g.components.OfType<Rigidbody2D>()))
             {
                 body.transform.Rotate(Vector3.forward, body.angularVelocity * Time.fixedDeltaTime);
                 body.angularVelocity /= 1 + Time.fixedDeltaTime * body.angularDrag;
             }
-            var colliders = Host.objects.Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            var colliders = active.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
             var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (var i = 0; i < colliders.Count; i++)

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke()
         {
             foreach (var call in calls.ToArray()) call();
@@ -42,7 +41,6 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public Transition transition = Transition.ColorTint;
-        public bool interactable = true;
     }
 
     /// <summary>A release on the pressed button invokes onClick.</summary>
