@@ -73,13 +73,16 @@ public static class Program
                 MobileNativePopups.accept = args.FirstOrDefault() != "decline";
                 if (Enum.TryParse(args.FirstOrDefault(), true, out PermissionAnswer answer)) NativeActivity.nextAnswer = answer;
                 return null;
+            case "video":
+                AdService.videoAvailable = args.FirstOrDefault() == "yes";
+                return null;
             case "state":
                 return State();
             case "quit":
                 Host.quit = true;
                 return null;
             default:
-                return "Commands: tap [x y], press [x y], release, click NAME, back, pause, wait SECONDS, answer accept|decline|grant|denyonce|denyforever, state, quit";
+                return "Commands: tap [x y], press [x y], release, click NAME, back, pause, wait SECONDS, answer accept|decline|grant|denyonce|denyforever, video yes|no, state, quit";
         }
     }
 

@@ -131,6 +131,18 @@ public class Manager : MonoBehaviour
 
 	public static void OnPlayerReviveEvent()
 	{
+		// A revival by video goes on only when the video completes; otherwise the round ends as a declined revival.
+		if (isToShowRevivalOffer)
+		{
+			AdService.ShowVideo(completed =>
+			{
+				isToShowRevivalOffer = false;
+				isPeriodicRevival = !completed;
+				AdService.IS_IN_REVIVAL = completed;
+				Navigation.Instance.LoadLevel("GamePlay");
+			});
+			return;
+		}
 		AdService.IS_IN_REVIVAL = true;
 		Navigation.Instance.LoadLevel("GamePlay");
 	}

@@ -1,7 +1,8 @@
 // Stand-ins for services that are not here: the native share plug-in (Services.API), the ad network
 // (AdService, FeaturedAdUi) and the maker's services library (com.ralvetro.services: analytics,
 // quests, push notifications). Each prints what it would do; the quest counters are kept in
-// PlayerPrefs. No video is available unless a test's own call sets videoAvailable.
+// PlayerPrefs. No video is available unless the player's `video yes` or a test's own call sets
+// videoAvailable.
 using System;
 using UnityEngine;
 

@@ -62,7 +62,7 @@ public class GameOverTests : GameTest
     }
 
     [Fact]
-    public void RevivalIsOfferedByVideoFirstThenCoinsAndDecliningGoesHome()
+    public void RevivalIsOfferedByVideoFirstThenCoinsTheVideoRevivesOnlyWhenWatchedAndDecliningGoesHome()
     {
         foreach (var (video, stars, offer) in new[] { (true, 0, (Notification.TYPE?)Notification.TYPE.REVIVAL), (false, 25, Notification.TYPE.COIN_REVIVAL), (false, 20, null) })
         {
@@ -73,6 +73,28 @@ public class GameOverTests : GameTest
             RunOutOfTime();
             Wait(2);
             Assert.True(offer == PopUp, video + " " + stars + " " + PopUp + " " + IStore.GetBalance("vc"));
+        }
+        foreach (var completes in new[] { true, false })
+        {
+            Fresh();
+            AdService.videoAvailable = true;
+            RoundTests.StartHome(3);
+            RoundTests.Play();
+            RoundTests.TakeTarget();
+            RunOutOfTime();
+            Wait(2);
+            AdService.videoAvailable = completes;
+            Click("Yes");
+            Wait(2);
+            Assert.True(Logged("Video ad: " + (completes ? "watched" : "none available")));
+            Assert.Equal(completes, AdService.IS_IN_REVIVAL);
+            Assert.Equal(completes, GlobalData.isInGamePlay);
+            Assert.Equal(completes, Find("Play") == null);
+            if (completes)
+            {
+                Assert.Single(RoundTests.Targets);
+                Assert.Equal(2, ScoreManager.score);
+            }
         }
         Fresh();
         AdService.videoAvailable = true;
