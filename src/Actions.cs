@@ -55,11 +55,10 @@ public static class Actions
         var t = 0.0f;
         while (t < 1.0f)
         {
-            // This lerp runs before t is raised, so the loop can stop just short of the target
-            // alpha.
+            // t is raised before the lerp, so the last frame lands on the target alpha.
+            t += Time.deltaTime / aTime;
             spriteRenderer.color = new Color(1, 1, 1, Mathf.Lerp(alpha, aValue, t));
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -70,9 +69,9 @@ public static class Actions
         var t = 0.0f;
         while (t < 1.0f)
         {
+            t += Time.deltaTime / aTime;
             obj.startColor = new Color(1, 1, 1, Mathf.Lerp(alpha, aValue, t));
             yield return null;
-            t += Time.deltaTime / aTime;
         }
     }
 
@@ -83,9 +82,9 @@ public static class Actions
         var t = 0.0f;
         while (t < 1.0f)
         {
+            t += Time.deltaTime / duration;
             text.color = new Color(text.color.r, text.color.g, text.color.b, Mathf.Lerp(alpha, aValue, t));
             yield return null;
-            t += Time.deltaTime / duration;
         }
     }
 
@@ -93,12 +92,13 @@ public static class Actions
     {
         var alpha = image.color.a;
 
-        // Uses <= 1, so the final frame can reach the target when t hits exactly 1.
+        // t seldom hits exactly 1, so the target alpha is set once the loop ends.
         for (var t = 0.0f; t <= 1.0f; t += Time.deltaTime / duration)
         {
             image.color = new Color(image.color.r, image.color.g, image.color.b, Mathf.Lerp(alpha, aValue, t));
             yield return null;
         }
+        image.color = new Color(image.color.r, image.color.g, image.color.b, aValue);
     }
 
     public static void ZoomTo(MonoBehaviour monoBehaviour, GameObject g, Vector3 scale, float duration)
@@ -210,17 +210,14 @@ public static class Actions
     {
         var startRotation = obj.transform.rotation;
 
-        // Adding to the Euler angles then slerping takes the shortest path, so a turn of more than
-        // 180 degrees goes the other way.
-        var targetRotation = Quaternion.Euler(startRotation.eulerAngles + target);
-
+        // The added angle is lerped, not slerped, so a turn of more than 180 degrees keeps its way.
         var t = 0.0f;
 
         while (t < 1.0f)
         {
             t += Time.deltaTime / duration;
 
-            obj.transform.rotation = Quaternion.Slerp(startRotation, targetRotation, t);
+            obj.transform.rotation = Quaternion.Euler(startRotation.eulerAngles + target * Mathf.Clamp01(t));
 
             yield return null;
         }
@@ -255,20 +252,19 @@ public static class Actions
             var damper = 1.0f - Mathf.Clamp(2.0f * percentComplete - 1.0f, 0.0f, 1.0f);
 
             var alpha = randomStart + shakingSpeed * percentComplete;
-            // Maps noise from the 0..1 range to -1..1. The offset is taken from zero, not from the
-            // starting position, so x and y start fresh and z is kept.
+            // Maps noise from the 0..1 range to -1..1, as an offset from the starting position.
             var x = Noise.GetNoise(alpha, 0, 0) * 2.0f - 1.0f;
             var y = Noise.GetNoise(0, alpha, 0) * 2.0f - 1.0f;
 
             x *= magnitude * damper;
             y *= magnitude * damper;
             
-            g.transform.localPosition = new Vector3(x, y, originalCamPos.z);
+            g.transform.localPosition = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
 
-        g.transform.localPosition = Vector3.Lerp(g.transform.localPosition, originalCamPos, duration);
+        g.transform.localPosition = originalCamPos;
         yield return null;
     }
 }

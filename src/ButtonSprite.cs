@@ -38,9 +38,8 @@ public class ButtonSprite : MonoBehaviour
             }
         }
 
-        // The click fires on any release over the collider, even if the press began somewhere
-        // else.
-        if (Input.GetMouseButtonUp(0) && hitInfo.collider != null)
+        // The click fires on a release over the collider when the press began on it too.
+        if (Input.GetMouseButtonUp(0) && hitInfo.collider != null && isHovered)
         {
             if (hitInfo.collider == boxCollider)
             {

@@ -79,8 +79,8 @@ public class Levels : MonoBehaviour
         foreach (Transform t in obstacle.GetComponentsInChildren<Transform>())
         {
             float scale = value;
-            //Check their rotaion or not.
-            if (t.localRotation.z != 0)
+            //Check their rotaion or not. The root and containers keep their scale, so a wall is not scaled twice.
+            if (t.localRotation.z != 0 || t.GetComponent<SpriteRenderer>() == null)
             {
                 scale = 1; //You need to ignore scaling.
             }

@@ -15,19 +15,19 @@ public class EffectTests : GameTest
         var go = new GameObject("thing", typeof(SpriteRenderer), typeof(ParticleSystem), typeof(Image), typeof(Text));
         go.GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
         host.StartCoroutine(Actions.MoveTo(go, new Vector3(1, 2, 0), 0.2f));
-        Actions.FadeTo(host, go.GetComponent<SpriteRenderer>(), 0, 0.2f);
-        Actions.FadeTo(host, go.GetComponent<ParticleSystem>(), 0, 0.2f);
-        Actions.FadeTo(host, go.GetComponent<Text>(), 0, 0.2f);
-        Actions.FadeTo(host, go.GetComponent<Image>(), 0, 0.2f);
+        Actions.FadeTo(host, go.GetComponent<SpriteRenderer>(), 0, 0.25f);
+        Actions.FadeTo(host, go.GetComponent<ParticleSystem>(), 0, 0.25f);
+        Actions.FadeTo(host, go.GetComponent<Text>(), 0, 0.25f);
+        Actions.FadeTo(host, go.GetComponent<Image>(), 0, 0.25f);
         Actions.ZoomTo(host, go, new Vector3(2, 2, 1), 0.2f);
         Wait(0.3f);
         Assert.Equal(new Vector3(1, 2, 0), go.transform.localPosition);
         Assert.Equal(new Vector3(2, 2, 1), go.transform.localScale);
         Assert.Equal(1, go.GetComponent<SpriteRenderer>().color.g);
-        Assert.True(go.GetComponent<SpriteRenderer>().color.a < 0.15f);
-        Assert.True(go.GetComponent<ParticleSystem>().startColor.a < 0.15f);
-        Assert.True(go.GetComponent<Text>().color.a < 0.15f);
-        Assert.True(go.GetComponent<Image>().color.a < 0.15f);
+        Assert.Equal(0, go.GetComponent<SpriteRenderer>().color.a, 3);
+        Assert.Equal(0, go.GetComponent<ParticleSystem>().startColor.a, 3);
+        Assert.Equal(0, go.GetComponent<Text>().color.a, 3);
+        Assert.Equal(0, go.GetComponent<Image>().color.a, 3);
 
         host.StartCoroutine(Actions.ChangeColor(go.GetComponent<Image>(), new Color(0, 0, 1, 1), 0.2f));
         host.StartCoroutine(Actions.ChangeColor(go, new Color(0, 1, 0, 1), 0.2f));
@@ -52,6 +52,11 @@ public class EffectTests : GameTest
         Assert.True(Mathf.Abs(cam.localPosition.x) <= 0.1f && cam.localPosition.z == -10);
         Wait(0.3f);
         Assert.Equal(new Vector3(0, 0, -10), cam.localPosition);
+        host.StartCoroutine(Actions.DoShake(go, 0.5f, 0.1f, 1f));
+        Wait(0.1f);
+        Assert.True(Vector3.Distance(new Vector3(1, 2, 0), go.transform.localPosition) is > 0 and <= 0.15f);
+        Wait(0.5f);
+        Assert.Equal(new Vector3(1, 2, 0), go.transform.localPosition);
     }
 
     [Fact]

@@ -33,6 +33,8 @@ public class PartsTests : GameTest
         var target = RoundTests.Targets.Single().circle1;
         Assert.True(level.targets.GetComponentsInChildren<Transform>().Skip(1).Min(m => Vector3.Distance(m.position, target.position)) < 0.5f);
         Assert.Equal(0, target.localEulerAngles.z % 4, 1);
+        level.ScaleObstacles(2);
+        Assert.Equal(0.8f, level.obstacle.GetChild(0).lossyScale.x, 3);
     }
 
     [Fact]
