@@ -5,6 +5,7 @@ public class ShakeAnim : MonoBehaviour
 {
     Animation anim;
     public bool isScale = false;
+    bool isScaling;
 
     void Start()
     {
@@ -13,6 +14,7 @@ public class ShakeAnim : MonoBehaviour
 
     void OnEnable()
     {
+        isScaling = false;
         PlayerInfo.onNotEnoughMoney += NotEnoughMoney;
     }
 
@@ -28,7 +30,7 @@ public class ShakeAnim : MonoBehaviour
     {
         SoundManager.Instance.PlaySound(SoundManager.Instance.notEnoughCurrency);
         
-        if (anim.isPlaying)
+        if (anim.isPlaying || isScaling)
         {
             return;
         }
@@ -46,6 +48,7 @@ public class ShakeAnim : MonoBehaviour
     /// </summary>
     IEnumerator PlayAnim()
     {
+        isScaling = true;
         LeanTween.scale(gameObject, new Vector3(1.7f, 1.7f, 1f), 0.1f);
         yield return new WaitForSeconds(0.1f);
         anim.Play();
@@ -53,6 +56,7 @@ public class ShakeAnim : MonoBehaviour
         LeanTween.scale(gameObject, new Vector3(1f, 1f, 1f), 0.1f);
         transform.localPosition = Vector3.zero;
         yield return null;
+        isScaling = false;
     }
 
     void ResetScale()
