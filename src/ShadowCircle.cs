@@ -65,7 +65,7 @@ public class ShadowCircle : MonoBehaviour
             circle1RotationTime -= 0.02f;
 
             // The moving circle doesn't turn while the other one is touching something.
-            if ((currentCircle1 && !collide2 && !CircleManager.Instance.gamepause) || (!currentCircle1 && !collide1 && !CircleManager.Instance.gamepause))
+            if (((currentCircle1 && !collide2) || (!currentCircle1 && !collide1)) && !CircleManager.Instance.gamepause)
             {
                 circle1.Rotate(Vector3.forward * speed * rotateDirection);
             }
