@@ -170,7 +170,7 @@ public class PlayerInfo : MonoBehaviour
         {
             SetUnlock();
         }
-        else if (IStore.GetBalance("vc") >= GetAmountForItem(gameObject.name))
+        else if (GetAmountForItem(gameObject.name) >= 0 && IStore.GetBalance("vc") >= GetAmountForItem(gameObject.name))
         {
             IStore.Give(gameObject.name, 1);
             QuestService.SendUnlockCharacterEvent(1);

@@ -322,5 +322,6 @@ public class SocialService : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         ShareAPI.ShareImage(title, message, tex);
+        Destroy(tex);
     }
 }

@@ -318,7 +318,7 @@ namespace UnityEngine
                 c.destroyed = true;
                 return;
             }
-            var go = (GameObject)o;
+            if (o is not GameObject go) { o.destroyed = true; return; }
             foreach (var mb in Within(go))
                 if (mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnDisable");
             foreach (var mb in Within(go))
