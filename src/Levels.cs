@@ -47,8 +47,8 @@ public class Levels : MonoBehaviour
             {
                 // Every child of movingSpikes must carry a MovingSpike. Otherwise GetComponent
                 // returns null and the call throws.
-                MovingSpike mop = movingSpikes.GetChild(i).GetComponent<MovingSpike>();
-                mop.StarMoving(); //And run them.
+                MovingSpike movingSpike = movingSpikes.GetChild(i).GetComponent<MovingSpike>();
+                movingSpike.StartMoving(); //And run them.
             }
         }
         //Initialize rotating spike.
@@ -57,8 +57,8 @@ public class Levels : MonoBehaviour
             for (int i = 0; i < rotatingSpikes.childCount; i++)
             {
                 // The same rule applies here: every child needs a RotatingSpike.
-                RotatingSpike ros = rotatingSpikes.GetChild(i).GetComponent<RotatingSpike>();
-                ros.StartRotation(); //And run them.
+                RotatingSpike rotatingSpike = rotatingSpikes.GetChild(i).GetComponent<RotatingSpike>();
+                rotatingSpike.StartRotation(); //And run them.
             }
         }
         //Hide left and right wall.Its only indicate to you,where is wall position.Because left wall positions already exist.

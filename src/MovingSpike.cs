@@ -32,7 +32,7 @@ public class MovingSpike : MonoBehaviour
 		LeanTween.resume(spike);
 	}
 
-	public void StarMoving()
+	public void StartMoving()
 	{
 		//Start at first position.
 		spike.transform.localPosition = pos1.localPosition;

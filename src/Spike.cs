@@ -21,8 +21,8 @@ public class Spike : MonoBehaviour
 
         // Width snaps to the nearest multiple of 73: width 200 with value 1 gives 2.74 + 0.5,
         // floored to 3, so 219.
-        int h = Mathf.FloorToInt((rt.sizeDelta.x * value / 73) + 0.5f) * 73;
-        rt.sizeDelta = new Vector2(h, 130);
+        int width = Mathf.FloorToInt((rt.sizeDelta.x * value / 73) + 0.5f) * 73;
+        rt.sizeDelta = new Vector2(width, 130);
 
         GetComponent<Image>().color = new Color(1f,1f,1f, 1f);
 
@@ -33,7 +33,7 @@ public class Spike : MonoBehaviour
         coll.offset = new Vector2(-rt.pivot.x * rt.sizeDelta.x + (rt.sizeDelta.x * 0.5f), 0);
 
         transform.GetChild(0).GetComponent<BoxCollider2D>().size = new Vector2(coll.size.x+60,coll.size.y+60);
-        transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector3(h, 100);
+        transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector3(width, 100);
         
     }
     
