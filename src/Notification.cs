@@ -352,7 +352,7 @@ public class Notification : MonoBehaviour
                 AudioToggle.isOn = PlayerPrefs.GetInt("isSound") == 1 ? true : false;
                 // Pause opens instantly with no zoom. A coroutine wait would not end while
                 // timeScale is 0.
-                ShowingPopUP();
+                ShowPopUpInstantly();
                 break;
 
             case TYPE.FACEBOOK:
@@ -539,7 +539,7 @@ public class Notification : MonoBehaviour
     }
 
     //----------- ANIMATION --------------
-    private void ShowingPopUP()
+    private void ShowPopUpInstantly()
     {
         canvas.SetActive(true);
         // Alpha is given as 200, assuming Colors.Alpha takes a 0–255 scale.

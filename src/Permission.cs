@@ -80,7 +80,7 @@ public class Permission : MonoBehaviour
     /// Replaces up to length characters starting at index. A length past the end is clamped, so for
     /// example ("abcdef", 4, 10, "X") gives "abcdX". index must be between 0 and str.Length.
     /// </summary>
-    public string Replace100(string str, int index, int length, string replace)
+    public string ReplaceAt(string str, int index, int length, string replace)
     {
         return str.Remove(index, Mathf.Min(length, str.Length - index)).Insert(index, replace);
     }

@@ -20,7 +20,7 @@ public class SocialService : MonoBehaviour
     /// <summary>
     /// Maps a level number to its Play Games achievement ID. Only levels 1 to 30 have an entry.
     /// </summary>
-    private Dictionary<int, string> ACHIEVEMENT_IDS_1 = new Dictionary<int, string>
+    private Dictionary<int, string> LEVEL_ACHIEVEMENT_IDS = new Dictionary<int, string>
     {
         {1, "CgkI7M-Gi4gcEAIQAA"},
         {2, "CgkI7M-Gi4gcEAIQAQ"},
@@ -98,8 +98,8 @@ public class SocialService : MonoBehaviour
         if (GlobalData.isInTutorial) return;
 
         // A level without an entry unlocks nothing.
-        if (ACHIEVEMENT_IDS_1.ContainsKey(LevelManager.CurrentLevel())){
-            UnlockAchievement(ACHIEVEMENT_IDS_1[LevelManager.CurrentLevel()]);
+        if (LEVEL_ACHIEVEMENT_IDS.ContainsKey(LevelManager.CurrentLevel())){
+            UnlockAchievement(LEVEL_ACHIEVEMENT_IDS[LevelManager.CurrentLevel()]);
         }
     }
 

@@ -111,11 +111,11 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void Replace100ClampsTheLengthAtTheEnd()
+    public void ReplaceAtClampsTheLengthAtTheEnd()
     {
         RoundTests.StartHome();
-        Assert.Equal("abcdX", Permission.Instance.Replace100("abcdef", 4, 10, "X"));
-        Assert.Equal("aXYdef", Permission.Instance.Replace100("abcdef", 1, 2, "XY"));
-        Assert.Equal("abcdefZ", Permission.Instance.Replace100("abcdef", 6, 3, "Z"));
+        Assert.Equal("abcdX", Permission.Instance.ReplaceAt("abcdef", 4, 10, "X"));
+        Assert.Equal("aXYdef", Permission.Instance.ReplaceAt("abcdef", 1, 2, "XY"));
+        Assert.Equal("abcdefZ", Permission.Instance.ReplaceAt("abcdef", 6, 3, "Z"));
     }
 }
