@@ -298,18 +298,18 @@ public class CircleManager : MonoBehaviour
 		shield2.SetActive (false);
 		// The target count grows with the saved level at 0.35 per level, e.g. level 20 gives
 		// 1+7=8. Levels 30 to 40 scale it by 0.6, and the result is capped at 10.
-		int antiDots =  1 + (int)(PlayerPrefs.GetInt ("CurrentLevelNumber") * 0.35f);
+		int dotsToSpawn =  1 + (int)(PlayerPrefs.GetInt ("CurrentLevelNumber") * 0.35f);
 		if (PlayerPrefs.GetInt ("CurrentLevelNumber") >= 30 && PlayerPrefs.GetInt ("CurrentLevelNumber") <= 40) {
-			antiDots =  (int)((antiDots *0.6f));
+			dotsToSpawn =  (int)((dotsToSpawn *0.6f));
 		}
-		if (antiDots > 10)
+		if (dotsToSpawn > 10)
 		{
-			antiDots = 10;
+			dotsToSpawn = 10;
 		}
 		// On revival only the targets not yet collected are respawned; if that leaves zero or
 		// fewer, the full count is recomputed.
 		if (AdService.IS_IN_REVIVAL) { 
-			antiDots -= targetCollect;
+			dotsToSpawn -= targetCollect;
 			targetCollect = 0;
 			targetPresent = 0;
 		}
@@ -317,21 +317,21 @@ public class CircleManager : MonoBehaviour
 		{
 			targetCollect = 0;
 		}
-		if (antiDots <= 0) {
-			antiDots = 1 + (int)(PlayerPrefs.GetInt ("CurrentLevelNumber") * 0.35f);
+		if (dotsToSpawn <= 0) {
+			dotsToSpawn = 1 + (int)(PlayerPrefs.GetInt ("CurrentLevelNumber") * 0.35f);
 			if (PlayerPrefs.GetInt ("CurrentLevelNumber") >= 30 && PlayerPrefs.GetInt ("CurrentLevelNumber") <= 40) {
-				antiDots =  (int)((antiDots *0.6));
+				dotsToSpawn =  (int)((dotsToSpawn *0.6));
 			}
 
 		}
-        if (antiDots > 10)
+        if (dotsToSpawn > 10)
         {
-            antiDots = 10;
+            dotsToSpawn = 10;
         }
 
         if (GlobalData.isInTutorial)
         {
-            antiDots = 0;
+            dotsToSpawn = 0;
             prefabObject.SetActive(true);
         }
 		circle2.SetParent (circle1);
@@ -339,12 +339,12 @@ public class CircleManager : MonoBehaviour
 		// new targets are placed.
 		transform.GetChild (0).position = LevelManager.Instance.level.startPoint.position;
 		transform.GetChild (0).localEulerAngles = Vector3.zero;
-		targetPresent = antiDots;
+		targetPresent = dotsToSpawn;
 		// If gameplay ended during the delay, nothing is spawned and the game stays paused.
 		if (!GlobalData.isInGamePlay) {
 			yield break;
 		}
-		for (int i = 0; i < antiDots; i++)
+		for (int i = 0; i < dotsToSpawn; i++)
 		{
             noOfDots++;
 			GameObject tempObj = Instantiate (prefabObject, prefabObject.transform.parent) as GameObject;
@@ -382,16 +382,16 @@ public class CircleManager : MonoBehaviour
 		}
 		if (!GlobalData.isInTutorial && LevelManager.CurrentLevel () > 4) {
 			// One or two clocks, only after level 4.
-			int randTimer = Random.Range (1, 3);
-			for (int i = 0; i < randTimer; i++) {
+			int randClock = Random.Range (1, 3);
+			for (int i = 0; i < randClock; i++) {
 				Vector2 randomPos = Random.insideUnitCircle;
 				Vector3 tempPos = LevelManager.Instance.level.RandomStarPosition () + new Vector3 (
 					                  randomPos.x - (Random.insideUnitCircle.x * 0.5f - 0.25f), randomPos.y - (Random.insideUnitCircle.y * 0.5f - 0.25f), 0f);
-				GameObject tempStar = Instantiate (clock, clock.transform.parent) as GameObject;
-				tempStar.transform.localScale = clock.transform.localScale;
-				starParent.Add (tempStar);
-				tempStar.SetActive (true);
-				tempStar.transform.position = tempPos;
+				GameObject tempClock = Instantiate (clock, clock.transform.parent) as GameObject;
+				tempClock.transform.localScale = clock.transform.localScale;
+				starParent.Add (tempClock);
+				tempClock.SetActive (true);
+				tempClock.transform.position = tempPos;
 			}
 		}
 
@@ -451,37 +451,37 @@ public class CircleManager : MonoBehaviour
 		if (col.tag == "circle-1-shadow")
 		{
 			foundOne = true;
-			GameObject circleGradeObj = null;
+			GameObject targetObj = null;
 			// The shadow collider may sit one or two levels below the spawned "twocircleshadow"
 			// root.
 			if (col.transform.parent.name.Contains ("twocircleshadow")) {
-				circleGradeObj = (col.transform.parent ).gameObject;
+				targetObj = (col.transform.parent ).gameObject;
 			} else if (col.transform.parent.parent.name.Contains ("twocircleshadow")) {
-				circleGradeObj = (col.transform.parent.parent).gameObject;
+				targetObj = (col.transform.parent.parent).gameObject;
 			}
-			shadowObject = circleGradeObj;
+			shadowObject = targetObj;
 			if (shadowObject) {
 				shadowObject.GetComponent<ShadowCircle> ().got1 = true;  
 			}
 			if (currentShadow == null) {
-				currentShadow = circleGradeObj.GetComponent<ShadowCircle> ();
+				currentShadow = targetObj.GetComponent<ShadowCircle> ();
 			}
 		}
 		else if (col.tag == "circle-2-shadow")
 		{
 			foundOne = true;
-			GameObject circleGradeObj = null;
+			GameObject targetObj = null;
 			if (col.transform.parent.name.Contains ("twocircleshadow")) {
-				circleGradeObj = (col.transform.parent).gameObject;
+				targetObj = (col.transform.parent).gameObject;
 			} else if (col.transform.parent.parent.name.Contains ("twocircleshadow")) {
-				circleGradeObj = (col.transform.parent.parent).gameObject;
+				targetObj = (col.transform.parent.parent).gameObject;
 			}
-			shadowObject = circleGradeObj;
+			shadowObject = targetObj;
 			if (shadowObject) {
 				shadowObject.GetComponent<ShadowCircle> ().got2 = true;  
 			}
 			if (currentShadow == null) {
-				currentShadow = circleGradeObj.GetComponent<ShadowCircle> ();
+				currentShadow = targetObj.GetComponent<ShadowCircle> ();
 			}
 		}
 		if (col.CompareTag ("Star"))
@@ -634,31 +634,31 @@ public class CircleManager : MonoBehaviour
 	{
         if (col.tag == "circle-1-shadow")
         {
-            GameObject circleGradeObj = null;
+            GameObject targetObj = null;
             if (col.transform.parent.name.Contains("twocircleshadow"))
             {
-                circleGradeObj = (col.transform.parent).gameObject;
+                targetObj = (col.transform.parent).gameObject;
             }
             else if (col.transform.parent.parent.name.Contains("twocircleshadow"))
             {
-                circleGradeObj = (col.transform.parent.parent).gameObject;
+                targetObj = (col.transform.parent.parent).gameObject;
             }
 			// Leaving a target clears its overlap flag, so a tap after moving off it no longer
 			// counts.
-			circleGradeObj.GetComponent<ShadowCircle> ().got1 = false; 
+			targetObj.GetComponent<ShadowCircle> ().got1 = false; 
         }
         else if (col.tag == "circle-2-shadow")
         {
-            GameObject circleGradeObj = null;
+            GameObject targetObj = null;
             if (col.transform.parent.name.Contains("twocircleshadow"))
             {
-				circleGradeObj = (col.transform.parent).gameObject;
+				targetObj = (col.transform.parent).gameObject;
             }
             else if (col.transform.parent.parent.name.Contains("twocircleshadow"))
             {
-                circleGradeObj = (col.transform.parent.parent).gameObject;
+                targetObj = (col.transform.parent.parent).gameObject;
             }
-			circleGradeObj.GetComponent<ShadowCircle> ().got2 = false; 
+			targetObj.GetComponent<ShadowCircle> ().got2 = false; 
         }
 	}
 }

@@ -54,8 +54,8 @@ public class PlayerInfo : MonoBehaviour
         {
             for (int i = 0; i < PurchasePage.hammers.Count; i++)
             {
-                GameObject Object = PurchasePage.hammers[i];
-                PlayerInfo current = Object.GetComponent<PlayerInfo>();
+                GameObject entry = PurchasePage.hammers[i];
+                PlayerInfo current = entry.GetComponent<PlayerInfo>();
                 current.bg.sprite = current.deslectedSprite;
                 current.bg.transform.localScale = new Vector3(1.75f, 1.75f, 1);
             }
@@ -65,8 +65,8 @@ public class PlayerInfo : MonoBehaviour
         {
             for (int i = 0; i < PurchasePage.platforms.Count; i++)
             {
-                GameObject Object = PurchasePage.platforms[i];
-                PlayerInfo current = Object.GetComponent<PlayerInfo>();
+                GameObject entry = PurchasePage.platforms[i];
+                PlayerInfo current = entry.GetComponent<PlayerInfo>();
                 current.bg.sprite = current.deslectedSprite;
                 current.bg.transform.localScale = new Vector3(1.75f, 1.75f, 1);
             }
@@ -75,8 +75,8 @@ public class PlayerInfo : MonoBehaviour
         {
             for (int i = 0; i < PurchasePage.ballList.Count; i++)
             {
-                GameObject Object = PurchasePage.ballList[i];
-                PlayerInfo current = Object.GetComponent<PlayerInfo>();
+                GameObject entry = PurchasePage.ballList[i];
+                PlayerInfo current = entry.GetComponent<PlayerInfo>();
                 current.bg.sprite = current.deslectedSprite;
                 current.bg.transform.localScale = new Vector3(1.75f, 1.75f, 1);
             }
