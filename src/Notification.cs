@@ -91,7 +91,7 @@ public class Notification : MonoBehaviour
     {
         StartCoroutine(ShowingProgressBar((isShown) =>
         {
-            isShowing(isShown ? true : false);
+            isShowing(isShown);
         }));
     }
 
@@ -349,7 +349,7 @@ public class Notification : MonoBehaviour
                 UIFacebook.SetActive(false);
 
                 UIPAUSEImage.transform.localScale = PV.VECTOR_1;
-                AudioToggle.isOn = PlayerPrefs.GetInt("isSound") == 1 ? true : false;
+                AudioToggle.isOn = PlayerPrefs.GetInt(SoundManager.IS_SOUND) == 1;
                 // Pause opens instantly with no zoom. A coroutine wait would not end while
                 // timeScale is 0.
                 ShowPopUpInstantly();
@@ -446,7 +446,7 @@ public class Notification : MonoBehaviour
     /// </summary>
     public void ClosePopUp(Action<bool> done)
     {
-        StartCoroutine(ClosingPopUp(isClosed => { done(isClosed ? true : false); }));
+        StartCoroutine(ClosingPopUp(isClosed => { done(isClosed); }));
     }
 
     public void Submit()
@@ -481,7 +481,7 @@ public class Notification : MonoBehaviour
             case TYPE.RATE:
                 ClosePopUp(isClosed =>
                 {
-                    PlayerPrefs.SetInt("reviewKey", 1);
+                    PlayerPrefs.SetInt(RateApp.REVIEW_KEY, 1);
                     com.ralvetro.services.Analytics.AnalyticsService.Report("Rated");
                     Application.OpenURL("https://play.google.com/store/apps/details?id=com.ralvetro.dotzy");
                     isClicked = false;

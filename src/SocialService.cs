@@ -297,7 +297,7 @@ public class SocialService : MonoBehaviour
     
     private static void SetLoginStatus(bool loggedIn)
     {
-        PlayerPrefs.SetInt(IS_LOGGED_IN, (loggedIn) ? 0 : 1);
+        PlayerPrefs.SetInt(IS_LOGGED_IN, loggedIn ? 0 : 1);
     }
 
     private static bool IsAchievementAlreadyUnlocked(string id)
