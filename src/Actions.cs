@@ -185,15 +185,13 @@ public static class Actions
     {
         var startRotation = obj.transform.rotation;
 
-        var targetRotation = target;
-
         var t = 0.0f;
 
         while (t < 1.0f)
         {
             t += Time.deltaTime / duration;
 
-            obj.transform.rotation = Quaternion.Slerp(startRotation, targetRotation, t);
+            obj.transform.rotation = Quaternion.Slerp(startRotation, target, t);
 
             yield return null;
         }

@@ -33,12 +33,10 @@ public class AsyncTask
     {
         get
         {
-            bool tmp;
             lock (_lock)
             {
-                tmp = isFinished;
+                return isFinished;
             }
-            return tmp;
         }
         set
         {

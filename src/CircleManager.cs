@@ -85,7 +85,7 @@ public class CircleManager : MonoBehaviour
 		circle2.SetParent (circle1);
 		circle1.transform.localPosition = new Vector3 (0, -3, 0);
 		circle1.gameObject.SetActive (false);
-		timerColor = timer.GetComponent<Image> ().color;
+		timerColor = timer.color;
         // levelNo is static, so it advances on every scene load and wraps through the colour sets;
         // bgColor and barColor must be the same length, and levelItems needs a child for each
         // index.
@@ -118,10 +118,10 @@ public class CircleManager : MonoBehaviour
 	}
 	public void UpdateCircleSprites()
 	{
-		circle1.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt("CURRENT_CHARACTER")];
-		circle2.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt("CURRENT_CHARACTER")];
-		prefabObject.GetComponent<ShadowCircle>().circle1.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt("CURRENT_CHARACTER")];
-		prefabObject.GetComponent<ShadowCircle>().circle2.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt("CURRENT_CHARACTER")];
+		circle1.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt(PlayerPurchaseManager.CURRENT_CHARACTER)];
+		circle2.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt(PlayerPurchaseManager.CURRENT_CHARACTER)];
+		prefabObject.GetComponent<ShadowCircle>().circle1.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt(PlayerPurchaseManager.CURRENT_CHARACTER)];
+		prefabObject.GetComponent<ShadowCircle>().circle2.GetComponent<SpriteRenderer>().sprite = StoreSprites.Instance.charSprites[PlayerPrefs.GetInt(PlayerPurchaseManager.CURRENT_CHARACTER)];
 
 	}
 	IEnumerator CallGameOverInDelay()
@@ -300,7 +300,7 @@ public class CircleManager : MonoBehaviour
 		// 1+7=8. Levels 30 to 40 scale it by 0.6, and the result is capped at 10.
 		int dotsToSpawn =  1 + (int)(PlayerPrefs.GetInt ("CurrentLevelNumber") * 0.35f);
 		if (PlayerPrefs.GetInt ("CurrentLevelNumber") >= 30 && PlayerPrefs.GetInt ("CurrentLevelNumber") <= 40) {
-			dotsToSpawn =  (int)((dotsToSpawn *0.6f));
+			dotsToSpawn =  (int)(dotsToSpawn *0.6f);
 		}
 		if (dotsToSpawn > 10)
 		{
@@ -320,7 +320,7 @@ public class CircleManager : MonoBehaviour
 		if (dotsToSpawn <= 0) {
 			dotsToSpawn = 1 + (int)(PlayerPrefs.GetInt ("CurrentLevelNumber") * 0.35f);
 			if (PlayerPrefs.GetInt ("CurrentLevelNumber") >= 30 && PlayerPrefs.GetInt ("CurrentLevelNumber") <= 40) {
-				dotsToSpawn =  (int)((dotsToSpawn *0.6));
+				dotsToSpawn =  (int)(dotsToSpawn *0.6);
 			}
 
 		}
@@ -347,7 +347,7 @@ public class CircleManager : MonoBehaviour
 		for (int i = 0; i < dotsToSpawn; i++)
 		{
             noOfDots++;
-			GameObject tempObj = Instantiate (prefabObject, prefabObject.transform.parent) as GameObject;
+			GameObject tempObj = Instantiate (prefabObject, prefabObject.transform.parent);
 			tempObj.name = "twocircleshadow" + i;
             tempObj.SetActive(true);
 			tempObj.transform.GetChild(0).localEulerAngles = Vector3.zero;
@@ -358,7 +358,7 @@ public class CircleManager : MonoBehaviour
 			// starLeft is set on every pass and only its final value is kept.
 			starLeft = ScoreManager.score+1;
 			Vector2 randomPos = Random.insideUnitCircle * 0.25f;
-			tempObj.transform.GetChild(0).transform.localPosition = LevelManager.Instance.level.RandomTargetPosition()
+			tempObj.transform.GetChild(0).localPosition = LevelManager.Instance.level.RandomTargetPosition()
 				- new Vector3(randomPos.x-0.12f ,randomPos.y-0.12f, 0f);
 			// The rotation is a multiple of 4 degrees from 0 to 356; the int Random.Range excludes
 			// 90.
@@ -373,7 +373,7 @@ public class CircleManager : MonoBehaviour
 				Vector2 randomPos = Random.insideUnitCircle;
 				Vector3 tempPos = LevelManager.Instance.level.RandomStarPosition () + new Vector3 (
 					                  randomPos.x - (Random.insideUnitCircle.x * 0.5f - 0.25f), randomPos.y - (Random.insideUnitCircle.y * 0.5f - 0.25f), 0f);
-				GameObject tempStar = Instantiate (star, star.transform.parent) as GameObject;
+				GameObject tempStar = Instantiate (star, star.transform.parent);
 				tempStar.transform.localScale = star.transform.localScale;
 				starParent.Add (tempStar);
 				tempStar.SetActive (true);
@@ -387,7 +387,7 @@ public class CircleManager : MonoBehaviour
 				Vector2 randomPos = Random.insideUnitCircle;
 				Vector3 tempPos = LevelManager.Instance.level.RandomStarPosition () + new Vector3 (
 					                  randomPos.x - (Random.insideUnitCircle.x * 0.5f - 0.25f), randomPos.y - (Random.insideUnitCircle.y * 0.5f - 0.25f), 0f);
-				GameObject tempClock = Instantiate (clock, clock.transform.parent) as GameObject;
+				GameObject tempClock = Instantiate (clock, clock.transform.parent);
 				tempClock.transform.localScale = clock.transform.localScale;
 				starParent.Add (tempClock);
 				tempClock.SetActive (true);
@@ -398,7 +398,7 @@ public class CircleManager : MonoBehaviour
 		if (!GlobalData.isInTutorial && LevelManager.Instance.level.hasShield ()) {
 			Vector2 randomPos = Random.insideUnitCircle;
 			Vector3 tempPos = LevelManager.Instance.level.RandomShieldPosition ();
-			GameObject tempShield = Instantiate (shieldUI, shieldUI.transform.parent) as GameObject;
+			GameObject tempShield = Instantiate (shieldUI, shieldUI.transform.parent);
 			tempShield.transform.localScale = shieldUI.transform.localScale;
 			starParent.Add (tempShield);
 			tempShield.SetActive (true);
@@ -420,8 +420,8 @@ public class CircleManager : MonoBehaviour
 			}
 		}
 		scored = false;
-		timer.GetComponent<Image> ().fillAmount = 1;
-		timer.GetComponent<Image> ().color = timerColor;
+		timer.fillAmount = 1;
+		timer.color = timerColor;
 		Manager.ScoreIncreaseEvent();
 		// Taps and rotation resume only after everything is spawned and the timer is refilled.
 		gamepause = false;
@@ -455,9 +455,9 @@ public class CircleManager : MonoBehaviour
 			// The shadow collider may sit one or two levels below the spawned "twocircleshadow"
 			// root.
 			if (col.transform.parent.name.Contains ("twocircleshadow")) {
-				targetObj = (col.transform.parent ).gameObject;
+				targetObj = col.transform.parent.gameObject;
 			} else if (col.transform.parent.parent.name.Contains ("twocircleshadow")) {
-				targetObj = (col.transform.parent.parent).gameObject;
+				targetObj = col.transform.parent.parent.gameObject;
 			}
 			shadowObject = targetObj;
 			if (shadowObject) {
@@ -472,9 +472,9 @@ public class CircleManager : MonoBehaviour
 			foundOne = true;
 			GameObject targetObj = null;
 			if (col.transform.parent.name.Contains ("twocircleshadow")) {
-				targetObj = (col.transform.parent).gameObject;
+				targetObj = col.transform.parent.gameObject;
 			} else if (col.transform.parent.parent.name.Contains ("twocircleshadow")) {
-				targetObj = (col.transform.parent.parent).gameObject;
+				targetObj = col.transform.parent.parent.gameObject;
 			}
 			shadowObject = targetObj;
 			if (shadowObject) {
@@ -637,11 +637,11 @@ public class CircleManager : MonoBehaviour
             GameObject targetObj = null;
             if (col.transform.parent.name.Contains("twocircleshadow"))
             {
-                targetObj = (col.transform.parent).gameObject;
+                targetObj = col.transform.parent.gameObject;
             }
             else if (col.transform.parent.parent.name.Contains("twocircleshadow"))
             {
-                targetObj = (col.transform.parent.parent).gameObject;
+                targetObj = col.transform.parent.parent.gameObject;
             }
 			// Leaving a target clears its overlap flag, so a tap after moving off it no longer
 			// counts.
@@ -652,11 +652,11 @@ public class CircleManager : MonoBehaviour
             GameObject targetObj = null;
             if (col.transform.parent.name.Contains("twocircleshadow"))
             {
-				targetObj = (col.transform.parent).gameObject;
+				targetObj = col.transform.parent.gameObject;
             }
             else if (col.transform.parent.parent.name.Contains("twocircleshadow"))
             {
-                targetObj = (col.transform.parent.parent).gameObject;
+                targetObj = col.transform.parent.parent.gameObject;
             }
 			targetObj.GetComponent<ShadowCircle> ().got2 = false; 
         }

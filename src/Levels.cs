@@ -95,7 +95,7 @@ public class Levels : MonoBehaviour
                 //Hide sprite.
                 t.GetComponent<SpriteRenderer>().enabled = false;
                 //Instantiate clone. new obj = target, new obj parent = left/right wall object
-                GameObject newOB = Instantiate(newObs.transform.GetChild(0).gameObject, newObs.transform) as GameObject;
+                GameObject newOB = Instantiate(newObs.transform.GetChild(0).gameObject, newObs.transform);
 
                 //Set its position. particular part of wall position.
                 newOB.GetComponent<RectTransform>().anchoredPosition = new Vector2(t.localPosition.x * 111, t.localPosition.y * 111);

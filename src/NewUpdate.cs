@@ -57,7 +57,7 @@ public class NewUpdate : MonoBehaviour
 		components.SetActive(false);
 		giftBox.SetActive(false);
 		// Scale starts at zero so the open animation grows from nothing.
-		componentRect.transform.localScale = Vector3.zero;
+		componentRect.localScale = Vector3.zero;
 		background.SetActive(false);
 		blackLayerRend.color = invisibleColor;
 		lightRend.color = invisibleColor;
@@ -114,17 +114,17 @@ public class NewUpdate : MonoBehaviour
 
 	private IEnumerator DoingPopUp(RectTransform rect, Vector3 from, Vector3 to, float time, System.Action callback = null)
 	{
-		rect.transform.localScale = from;
+		rect.localScale = from;
 		float t = 0;
 		// The last frame usually stops below 100%, so the end value is set after the loop.
 		while(t <= time)
 		{
 			float percentage = t / time;
-			rect.transform.localScale = Vector3.Lerp(from, to, percentage);
+			rect.localScale = Vector3.Lerp(from, to, percentage);
 			yield return null;
 			t += Time.deltaTime;
 		}
-		rect.transform.localScale = to;
+		rect.localScale = to;
 		if(callback != null)
 			callback();
 	}

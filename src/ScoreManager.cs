@@ -160,9 +160,7 @@ public class ScoreManager : MonoBehaviour
 	/// </summary>
 	public void SetHighScore()
 	{
-		int temp = PlayerPrefs.GetInt("HighScore");
-		
-		if (temp < score)
+		if (PlayerPrefs.GetInt("HighScore") < score)
 		    PlayerPrefs.SetInt("HighScore", score);
 	}
 	
@@ -244,7 +242,7 @@ public class ScoreManager : MonoBehaviour
     {
 		// The "00" format pads to two digits, so 0 shows as "00" and 7 as "07".
 		UIGamePlayScore.text = 0.ToString("00");
-		UIGamePlayScore.gameObject.transform.localScale = Vector3.zero;
+		UIGamePlayScore.transform.localScale = Vector3.zero;
     }
 	
 	public void SyncScoreWithCloud()

@@ -117,10 +117,10 @@ public class ShadowCircle : MonoBehaviour
         
         // Dividing by Abs keeps the sign of x, so a mirrored sprite stays mirrored while it scales
         // to 1.
-        LeanTween.scale(transform.GetChild(0).gameObject, new Vector3(1f * (transform.GetChild(0).localScale.x / Mathf.Abs(transform.GetChild(0).localScale.x)), 1, 1), 0.3f);
+        LeanTween.scale(transform.GetChild(0).gameObject, new Vector3(transform.GetChild(0).localScale.x / Mathf.Abs(transform.GetChild(0).localScale.x), 1, 1), 0.3f);
         LeanTween.alpha(transform.GetChild(0).gameObject, 0, 0.3f);
         LeanTween.alpha(transform.GetChild(1).gameObject, 0, 0.3f);
-        LeanTween.scale(transform.GetChild(1).gameObject, new Vector3(1f * (transform.GetChild(1).localScale.x / Mathf.Abs(transform.GetChild(1).localScale.x)), 1, 1), 0.3f).setOnComplete((success) =>
+        LeanTween.scale(transform.GetChild(1).gameObject, new Vector3(transform.GetChild(1).localScale.x / Mathf.Abs(transform.GetChild(1).localScale.x), 1, 1), 0.3f).setOnComplete((success) =>
         {
 
             // Moves the object far off-screen instead of destroying it.
